@@ -1076,3 +1076,28 @@ namespace NinjaTrader.NinjaScript.Indicators.ABC123Trader
 		#endregion 
 	}
 }
+
+#region NinjaScript generated code. Neither change nor remove.
+
+namespace NinjaTrader.NinjaScript.Indicators
+{
+	public partial class Indicator
+	{
+		private ABC123Trader.OBVIVAN_ATRFibZones[] cacheOBVIVAN_ATRFibZones;
+		public ABC123Trader.OBVIVAN_ATRFibZones OBVIVAN_ATRFibZones(ABC123Trader.OBVIVAN_ATRFibZones.TrailingStopChoice trailingStopType, int seriesDAverageTrueRangePeriod, double seriesDAverageTrueRangeFactor, bool show_fib_entries)
+		{
+			return OBVIVAN_ATRFibZones(Input, trailingStopType, seriesDAverageTrueRangePeriod, seriesDAverageTrueRangeFactor, show_fib_entries);
+		}
+
+		public ABC123Trader.OBVIVAN_ATRFibZones OBVIVAN_ATRFibZones(ISeries<double> input, ABC123Trader.OBVIVAN_ATRFibZones.TrailingStopChoice trailingStopType, int seriesDAverageTrueRangePeriod, double seriesDAverageTrueRangeFactor, bool show_fib_entries)
+		{
+			if (cacheOBVIVAN_ATRFibZones != null)
+				for (int idx = 0; idx < cacheOBVIVAN_ATRFibZones.Length; idx++)
+					if (cacheOBVIVAN_ATRFibZones[idx] != null && cacheOBVIVAN_ATRFibZones[idx].TrailingStopType == trailingStopType && cacheOBVIVAN_ATRFibZones[idx].SeriesDAverageTrueRangePeriod == seriesDAverageTrueRangePeriod && cacheOBVIVAN_ATRFibZones[idx].SeriesDAverageTrueRangeFactor == seriesDAverageTrueRangeFactor && cacheOBVIVAN_ATRFibZones[idx].Show_fib_entries == show_fib_entries && cacheOBVIVAN_ATRFibZones[idx].EqualsInput(input))
+						return cacheOBVIVAN_ATRFibZones[idx];
+			return CacheIndicator<ABC123Trader.OBVIVAN_ATRFibZones>(new ABC123Trader.OBVIVAN_ATRFibZones(){ TrailingStopType = trailingStopType, SeriesDAverageTrueRangePeriod = seriesDAverageTrueRangePeriod, SeriesDAverageTrueRangeFactor = seriesDAverageTrueRangeFactor, Show_fib_entries = show_fib_entries }, input, ref cacheOBVIVAN_ATRFibZones);
+		}
+	}
+}
+
+#endregion

@@ -229,6 +229,14 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 			get { return pZone3UpColor; }
 			set { pZone3UpColor = value; }
 		}
+
+		[Browsable(false)]
+		public string pZone3UpColorSerialize
+		{
+			get { return Serialize.BrushToString(pZone3UpColor); }
+			set { pZone3UpColor = Serialize.StringToBrush(value); }
+		}
+
 		[Display(ResourceType = typeof(Custom.Resource), Name = "Zone 1 DownTrend Color", GroupName = "Zone Colors", Order = 5)]
 		[XmlIgnore()]
 		public Brush Zone1DownColor

@@ -1,0 +1,114 @@
+// Stand-in for the NinjaTrader 8 platform's NinjaScript basics: the script states, the
+// calculate mode, the NinjaScriptProperty attribute, and the series an indicator reads and writes.
+using System;
+using System.Collections.Generic;
+using NinjaTrader.Data;
+using NinjaTrader.NinjaScript.Indicators;
+
+namespace NinjaTrader.NinjaScript
+{
+	public enum State
+	{
+		SetDefaults,
+		Configure,
+		DataLoaded,
+		Historical,
+		Terminated
+	}
+
+	public enum Calculate
+	{
+		OnBarClose
+	}
+
+	[AttributeUsage(AttributeTargets.Property)]
+	public class NinjaScriptPropertyAttribute : Attribute
+	{
+	}
+
+	public interface ISeries<T>
+	{
+		T this[int barsAgo] { get; }
+
+		int Count { get; }
+	}
+
+	/// <summary>
+	/// One value per bar of the owner's primary series: [0] is the slot of CurrentBars[0], whatever
+	/// series is in progress, and a slot never set reads default(T). Reading brings a hosted owner
+	/// up to its input's current bar first.
+	/// </summary>
+	public class Series<T> : ISeries<T>
+	{
+		private readonly Indicator pOwner;
+		private readonly List<T> lValues = new List<T>();
+		private readonly List<bool> lIsSet = new List<bool>();
+
+		public Series(Indicator owner)
+		{
+			pOwner = owner;
+		}
+
+		public T this[int barsAgo]
+		{
+			get
+			{
+				pOwner.Update();
+				return GetValueAt(pOwner.CurrentBars[0] - barsAgo);
+			}
+			set
+			{
+				int nSlot = pOwner.CurrentBars[0] - barsAgo;
+				while (lValues.Count <= nSlot)
+				{
+					lValues.Add(default(T));
+					lIsSet.Add(false);
+				}
+				lValues[nSlot] = value;
+				lIsSet[nSlot] = true;
+			}
+		}
+
+		public int Count
+		{
+			get { return pOwner.CurrentBars[0] + 1; }
+		}
+
+		public bool IsValidDataPointAt(int barIndex)
+		{
+			return barIndex >= 0 && barIndex < lIsSet.Count && lIsSet[barIndex];
+		}
+
+		public T GetValueAt(int barIndex)
+		{
+			return barIndex >= 0 && barIndex < lValues.Count ? lValues[barIndex] : default(T);
+		}
+	}
+
+	/// <summary>High, Low or Close of one bars series, at its owner's current bar of that series.</summary>
+	public class PriceSeries : ISeries<double>
+	{
+		internal readonly Indicator pOwner;
+		internal readonly int nBarsIndex;
+		internal readonly Bars pBars;
+		private readonly Func<Bar, double> fPrice;
+
+		internal PriceSeries(Indicator owner, int barsIndex, Bars bars, Func<Bar, double> price)
+		{
+			pOwner = owner;
+			nBarsIndex = barsIndex;
+			pBars = bars;
+			fPrice = price;
+		}
+
+		public double this[int barsAgo]
+		{
+			get { return fPrice(pBars[pOwner.CurrentBars[nBarsIndex] - barsAgo]); }
+		}
+
+		public int Count
+		{
+			get { return pOwner.CurrentBars[nBarsIndex] + 1; }
+		}
+	}
+}
