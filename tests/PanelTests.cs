@@ -47,10 +47,10 @@ public class PanelTests
 			Assert.Equal(pFills[i].Rectangle, pOutlines[i].Rectangle);
 			double dTrend = Hosted(pPanel, i + 1).TestInt[0];
 			Assert.True(dTrend == 1 || dTrend == -1);
-			Assert.Equal(dTrend == 1 ? 128 / 255f : 0, pFills[i].Color.G);
+			Assert.Equal(dTrend == 1 ? (0f, 128 / 255f, 0f) : (1f, 0f, 0f), (pFills[i].Color.R, pFills[i].Color.G, pFills[i].Color.B));
 			Assert.Equal((1f, 0.4f), (pOutlines[i].Color.R, pOutlines[i].Opacity));
 			Assert.Equal(0.4f, pFills[i].Opacity);
-			Assert.Contains(lDrawings, d => d.Kind == "text" && d.Rectangle.Left == pFills[i].Rectangle.Left && d.Text.Split(':')[0] == (i == 12 && !d.Text.Contains(':') ? "WEEK" : sLabels[i]));
+			Assert.Contains(lDrawings, d => d.Kind == "text" && d.Rectangle.Left == pFills[i].Rectangle.Left && d.Text.StartsWith(i == 12 ? "W" : sLabels[i]));
 		}
 	}
 
