@@ -179,9 +179,7 @@ namespace NinjaTrader.NinjaScript.Indicators
 			indicator.pChart = pChart;
 			indicator.pInput = (PriceSeries)input;
 			indicator.AddBars(indicator.pInput.pBars);
-			indicator.SetState(State.Configure);
-			indicator.SetState(State.DataLoaded);
-			indicator.SetState(State.Historical);
+			indicator.Start();
 			lHosted.Add(indicator);
 			Array.Resize(ref cache, cache == null ? 1 : cache.Length + 1);
 			cache[cache.Length - 1] = indicator;
@@ -217,12 +215,10 @@ namespace NinjaTrader.NinjaScript.Indicators
 			AddBars(chart.Bars);
 		}
 
-		/// <summary>Configure, DataLoaded and Historical, then every bar of every series in time order, ties by lower series index first.</summary>
+		/// <summary>Starts the indicator, then runs every bar of every series in time order, ties by lower series index first.</summary>
 		internal void Run()
 		{
-			SetState(State.Configure);
-			SetState(State.DataLoaded);
-			SetState(State.Historical);
+			Start();
 			foreach ((int nSeries, int nBar) in Enumerable.Range(0, lBarsArray.Count).SelectMany(i => lBarsArray[i].Select((b, j) => (i, j)))
 				.OrderBy(e => lBarsArray[e.i][e.j].Time).ThenBy(e => e.i))
 			{
@@ -244,6 +240,14 @@ namespace NinjaTrader.NinjaScript.Indicators
 			foreach (Indicator pHosted in lHosted)
 				pHosted.Terminate();
 			SetState(State.Terminated);
+		}
+
+		/// <summary>Configure (where series are added), DataLoaded and Historical.</summary>
+		private void Start()
+		{
+			SetState(State.Configure);
+			SetState(State.DataLoaded);
+			SetState(State.Historical);
 		}
 
 		private void SetState(State eState)
