@@ -20,23 +20,24 @@ public class PanelTests
 		return pPanel.OBVIVAN_ATRFibZones(pPanel.Inputs[nSeries], ZoneIndicator.TrailingStopChoice.modified, 28, 5, true);
 	}
 
-	private static (ABC123siATRFibZonePanel, List<Drawing>) Render()
+	private static (ABC123siATRFibZonePanel, RenderTarget) Render()
 	{
 		ABC123siATRFibZonePanel pPanel = new ABC123siATRFibZonePanel();
 		Chart pChart = new Chart(Bars.ReadCsv(Host.SamplePath));
 		pChart.Add(pPanel);
 		pChart.Run();
-		List<Drawing> lDrawings = pChart.Render(1200, 600).Drawings;
+		RenderTarget pTarget = pChart.Render(1200, 600);
 		pChart.ChartControl.Properties.BarMarginRight = 99;
 		pChart.Close();
 		Assert.Equal(8, pChart.ChartControl.Properties.BarMarginRight);
-		return (pPanel, lDrawings);
+		return (pPanel, pTarget);
 	}
 
 	[Fact]
 	public void Renders_each_timeframes_trend_as_a_labelled_box()
 	{
-		(ABC123siATRFibZonePanel pPanel, List<Drawing> lDrawings) = Render();
+		(ABC123siATRFibZonePanel pPanel, RenderTarget pTarget) = Render();
+		List<Drawing> lDrawings = pTarget.Drawings;
 		Drawing[] pFills = lDrawings.Where(d => d.Kind == "fill").ToArray(), pOutlines = lDrawings.Where(d => d.Kind == "outline").ToArray();
 
 		Assert.Equal(13, pFills.Length);
@@ -52,12 +53,15 @@ public class PanelTests
 			Assert.Equal(0.4f, pFills[i].Opacity);
 			Assert.Contains(lDrawings, d => d.Kind == "text" && d.Rectangle.Left == pFills[i].Rectangle.Left && d.Text.StartsWith(i == 12 ? "W" : sLabels[i]));
 		}
+		// The text format made for a render is released at its end.
+		Assert.All(pTarget.TextFormats, f => Assert.True(f.IsDisposed));
 	}
 
 	[Fact]
 	public void A_label_names_the_zone_that_the_close_lies_in_for_up_and_down_trends()
 	{
-		(ABC123siATRFibZonePanel pPanel, List<Drawing> lDrawings) = Render();
+		(ABC123siATRFibZonePanel pPanel, RenderTarget pTarget) = Render();
+		List<Drawing> lDrawings = pTarget.Drawings;
 		HashSet<double> lZonedTrends = new HashSet<double>();
 		for (int i = 0; i < 13; i++)
 		{

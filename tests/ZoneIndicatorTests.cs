@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Media;
 using NinjaTrader.Data;
+using NinjaTrader.Gui.Chart;
 using NinjaTrader.NinjaScript;
 using NinjaTrader.NinjaScript.DrawingTools;
 using NinjaTrader.NinjaScript.Indicators;
@@ -160,17 +161,25 @@ public class ZoneIndicatorTests
 		List<Bar> lHourly = Host.Walk(100, TimeSpan.FromHours(1));
 		Indicator pIndicator = Host.Run(Host.Create(pType, ("UseSpecifiedTimeFrame", true), ("TimeFrameInMinutes", 120)), lHourly);
 		double[] dZone1 = Values(pIndicator, "Zone1");
+		// The same indicator on a 120-minute chart gives the trend, levels and shading start of each 120-minute bar.
+		Chart pChart = new Chart(lHourly, BarsPeriodType.Minute, 120);
+		Indicator pDirect = Host.Create(pType);
+		pChart.Add(pDirect);
+		pChart.Run();
+		double[] dDirectZone1 = Values(pDirect, "Zone1"), dDirectTrend = Values(pDirect, "TestInt");
 
 		Assert.Equal(100, dZone1.Length);
 		for (int i = 6; i < 99; i++)
 		{
-			// The 120-minute bars close on even hours, after that hour's chart bar has been plotted.
+			// The 120-minute bars close on even hours, after that hour's chart bar has been plotted
+			// with the levels of the 120-minute bar before.
 			bool bSecondaryClose = lHourly[i].Time.Hour % 2 == 0;
+			int nBefore = pChart.Bars.FindLastIndex(b => b.Time < lHourly[i].Time);
 			Assert.Equal(bSecondaryClose, Host.Plot(pIndicator, "TestInt").IsValidDataPointAt(i));
+			Assert.Equal(dDirectZone1[nBefore], dZone1[i]);
 			if (bSecondaryClose)
-				Assert.Equal(dZone1[i - 1], dZone1[i]);
-			else
-				Assert.NotEqual(dZone1[i - 1], dZone1[i]);
+				Assert.Equal(dDirectTrend[nBefore + 1], Host.Plot(pIndicator, "TestInt").GetValueAt(i));
 		}
+		Assert.Equal(pDirect.DrawObjects.Values.Select(r => pChart.Bars[r.EndBar].Time), pIndicator.DrawObjects.Values.Select(r => lHourly[r.EndBar].Time));
 	}
 }

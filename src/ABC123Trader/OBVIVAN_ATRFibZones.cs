@@ -298,12 +298,12 @@ namespace NinjaTrader.NinjaScript.Indicators.ABC123Trader
 			}
 			else if (State == State.DataLoaded)				
 			{				
-				SeriesDHighLow 										= new Series<double>(this);
-				SeriesDTrueRange 									= new Series<double>(this);
-		        SeriesDWildMovingAverage							= new Series<double>(this);
-				SeriesDSeriesIAverageTrueRangeUp					= new Series<double>(this);
-		        SeriesDSeriesIAverageTrueRangeDown					= new Series<double>(this);
-				SeriesIAverageTrueRange								= new Series<int>(this);
+				SeriesDHighLow 										= new Series<double>(BarsArray[nBarsInProgress]);
+				SeriesDTrueRange 									= new Series<double>(BarsArray[nBarsInProgress]);
+		        SeriesDWildMovingAverage							= new Series<double>(BarsArray[nBarsInProgress]);
+				SeriesDSeriesIAverageTrueRangeUp					= new Series<double>(BarsArray[nBarsInProgress]);
+		        SeriesDSeriesIAverageTrueRangeDown					= new Series<double>(BarsArray[nBarsInProgress]);
+				SeriesIAverageTrueRange								= new Series<int>(BarsArray[nBarsInProgress]);
  				SeriesDAverageTrueRange								= new Series<double>(this);
 			}
 		}
@@ -469,7 +469,7 @@ namespace NinjaTrader.NinjaScript.Indicators.ABC123Trader
 						{
 							bBullTrend = true;
 							bBearTrend = false;
-							nRegionCurrentBar = CurrentBar;
+							nRegionCurrentBar = CurrentBars[0];
 						}
 	                }
 	                else
@@ -479,7 +479,7 @@ namespace NinjaTrader.NinjaScript.Indicators.ABC123Trader
 						{
 							bBullTrend = false;
 							bBearTrend = true;
-							nRegionCurrentBar = CurrentBar;
+							nRegionCurrentBar = CurrentBars[0];
 						}
 	                }
 				} // end if (CurrentBars[nBarsInProgress] > 1)

@@ -754,7 +754,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 					txt = "WEEK";
 				}
 				RenderTarget.DrawText(txt, textFormat, textRectangle, dxmBrushes["pFontColor"].DxBrush);
-
+				textFormat.Dispose();
 
               
         }

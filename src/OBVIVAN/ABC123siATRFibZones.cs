@@ -761,12 +761,12 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 			}
 			else if (State == State.DataLoaded)
             {				
-                SeriesDHighLow						= new Series<double>(this);
-				SeriesDTrueRange					= new Series<double>(this);
-                SeriesDWildMovingAverage			= new Series<double>(this);
-                SeriesDSeriesIAverageTrueRangeUp	= new Series<double>(this);
-                SeriesDSeriesIAverageTrueRangeDown	= new Series<double>(this);
-                SeriesIAverageTrueRange				= new Series<int>(this);
+                SeriesDHighLow						= new Series<double>(BarsArray[nBarsInProgress]);
+				SeriesDTrueRange					= new Series<double>(BarsArray[nBarsInProgress]);
+                SeriesDWildMovingAverage			= new Series<double>(BarsArray[nBarsInProgress]);
+                SeriesDSeriesIAverageTrueRangeUp	= new Series<double>(BarsArray[nBarsInProgress]);
+                SeriesDSeriesIAverageTrueRangeDown	= new Series<double>(BarsArray[nBarsInProgress]);
+                SeriesIAverageTrueRange				= new Series<int>(BarsArray[nBarsInProgress]);
                 SeriesDAverageTrueRange				= new Series<double>(this);
             }
 		}
@@ -890,15 +890,15 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
                 // Period.
                 dSeriesDAverageTrueRangePrice = SMA(SeriesDTrueRange, 14)[0];
                 // The trend flags change only on the bar where the direction flips.
-                // nRegionCurrentBar therefore marks the first bar of the current trend, which the
-                // shaded regions start from.
+                // nRegionCurrentBar therefore marks the chart bar on which the current trend began,
+                // which the shaded regions start from.
                 if (nSeriesIAverageTrueRange0 == 1)
 				{
 					nSeriesIAverageTrueRange = 1;
                     if (!bBullTrend) {
                         bBullTrend = true;
                         bBearTrend = false;
-                        nRegionCurrentBar = CurrentBar;                 
+                        nRegionCurrentBar = CurrentBars[0];                 
                     }			
                 }
 				else
@@ -907,7 +907,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
                     if (!bBearTrend) {
                         bBullTrend = false;
                         bBearTrend = true;
-                        nRegionCurrentBar = CurrentBar;                 
+                        nRegionCurrentBar = CurrentBars[0];                 
                     }
                 }
 

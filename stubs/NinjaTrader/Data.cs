@@ -19,6 +19,16 @@ namespace NinjaTrader.Data
 
 	public class Bars : List<Bar>
 	{
+		/// <summary>The indicator that holds these bars, and their index in its BarsArray.</summary>
+		internal readonly NinjaScript.Indicators.Indicator pOwner;
+		internal readonly int nBarsIndex;
+
+		internal Bars(Bars bars, NinjaScript.Indicators.Indicator owner, int barsIndex) : base(bars)
+		{
+			pOwner = owner;
+			nBarsIndex = barsIndex;
+		}
+
 		/// <summary>
 		/// n-minute bars by clock bucket from midnight, the bar's time being the bucket's end (the
 		/// 1-minute bar closing at 10:00 belongs to the 5-minute bar closing at 10:00); Day bars by

@@ -95,6 +95,11 @@ namespace NinjaTrader.NinjaScript.Indicators
 
 		protected int BarsInProgress { get; private set; }
 
+		protected Bars[] BarsArray
+		{
+			get { return lBarsArray.ToArray(); }
+		}
+
 		protected int CurrentBar
 		{
 			get { return CurrentBars[BarsInProgress]; }
@@ -259,6 +264,7 @@ namespace NinjaTrader.NinjaScript.Indicators
 		private void AddBars(Bars pBars)
 		{
 			int nIndex = lBarsArray.Count;
+			pBars = new Bars(pBars, this, nIndex);
 			lBarsArray.Add(pBars);
 			lHighs.Add(new PriceSeries(this, nIndex, pBars, b => b.High));
 			lLows.Add(new PriceSeries(this, nIndex, pBars, b => b.Low));

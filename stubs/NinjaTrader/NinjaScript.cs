@@ -34,13 +34,14 @@ namespace NinjaTrader.NinjaScript
 	}
 
 	/// <summary>
-	/// One value per bar of the owner's primary series: [0] is the slot of CurrentBars[0], whatever
-	/// series is in progress, and a slot never set reads default(T). Reading brings a hosted owner
-	/// up to its input's current bar first.
+	/// One value per bar of the owner's primary series, or of the bars series it is made on: [0] is
+	/// the slot of that series' current bar, whatever series is in progress, and a slot never set
+	/// reads default(T). Reading brings a hosted owner up to its input's current bar first.
 	/// </summary>
 	public class Series<T> : ISeries<T>
 	{
 		private readonly Indicator pOwner;
+		private readonly int nBarsIndex;
 		private readonly List<T> lValues = new List<T>();
 		private readonly List<bool> lIsSet = new List<bool>();
 
@@ -49,16 +50,22 @@ namespace NinjaTrader.NinjaScript
 			pOwner = owner;
 		}
 
+		public Series(Bars bars)
+		{
+			pOwner = bars.pOwner;
+			nBarsIndex = bars.nBarsIndex;
+		}
+
 		public T this[int barsAgo]
 		{
 			get
 			{
 				pOwner.Update();
-				return GetValueAt(pOwner.CurrentBars[0] - barsAgo);
+				return GetValueAt(pOwner.CurrentBars[nBarsIndex] - barsAgo);
 			}
 			set
 			{
-				int nSlot = pOwner.CurrentBars[0] - barsAgo;
+				int nSlot = pOwner.CurrentBars[nBarsIndex] - barsAgo;
 				while (lValues.Count <= nSlot)
 				{
 					lValues.Add(default(T));
@@ -71,7 +78,7 @@ namespace NinjaTrader.NinjaScript
 
 		public int Count
 		{
-			get { return pOwner.CurrentBars[0] + 1; }
+			get { return pOwner.CurrentBars[nBarsIndex] + 1; }
 		}
 
 		public bool IsValidDataPointAt(int barIndex)

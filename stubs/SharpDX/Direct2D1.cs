@@ -1,5 +1,6 @@
 // Stand-in for SharpDX.Direct2D1 and SharpDX.DirectWrite (Direct2D needs Windows): a render
-// target that records what is filled, outlined and written, so that a render can be read back.
+// target that records what is filled, outlined and written, and the text formats written with,
+// so that a render can be read back.
 using System.Collections.Generic;
 using System.Linq;
 using SharpDX.Mathematics.Interop;
@@ -54,6 +55,8 @@ namespace SharpDX.Direct2D1
 
 		public List<Drawing> Drawings { get; } = new List<Drawing>();
 
+		public List<DirectWrite.TextFormat> TextFormats { get; } = new List<DirectWrite.TextFormat>();
+
 		public void FillRectangle(RawRectangleF rect, Brush brush)
 		{
 			Record("fill", rect, null, brush);
@@ -66,6 +69,7 @@ namespace SharpDX.Direct2D1
 
 		public void DrawText(string text, DirectWrite.TextFormat textFormat, RawRectangleF layoutRect, Brush brush)
 		{
+			TextFormats.Add(textFormat);
 			Record("text", layoutRect, text, brush);
 		}
 
@@ -142,6 +146,13 @@ namespace SharpDX.DirectWrite
 	{
 		public TextFormat(Factory factory, string fontFamilyName, float fontSize)
 		{
+		}
+
+		public bool IsDisposed { get; private set; }
+
+		public void Dispose()
+		{
+			IsDisposed = true;
 		}
 	}
 
