@@ -29,6 +29,12 @@ namespace NinjaTrader.Data
 			nBarsIndex = barsIndex;
 		}
 
+		/// <summary>The bar that the owner is at on these bars.</summary>
+		internal int CurrentBar
+		{
+			get { return pOwner.CurrentBars[nBarsIndex]; }
+		}
+
 		/// <summary>
 		/// n-minute bars by clock bucket from midnight, the bar's time being the bucket's end (the
 		/// 1-minute bar closing at 10:00 belongs to the 5-minute bar closing at 10:00); Day bars by

@@ -199,7 +199,7 @@ namespace NinjaTrader.NinjaScript.Indicators
 			bUpdating = true;
 			try
 			{
-				while (CurrentBars[0] < pInput.pOwner.CurrentBars[pInput.nBarsIndex])
+				while (CurrentBars[0] < pInput.pBars.CurrentBar)
 				{
 					CurrentBars[0]++;
 					OnBarUpdate();
@@ -266,9 +266,9 @@ namespace NinjaTrader.NinjaScript.Indicators
 			int nIndex = lBarsArray.Count;
 			pBars = new Bars(pBars, this, nIndex);
 			lBarsArray.Add(pBars);
-			lHighs.Add(new PriceSeries(this, nIndex, pBars, b => b.High));
-			lLows.Add(new PriceSeries(this, nIndex, pBars, b => b.Low));
-			lCloses.Add(new PriceSeries(this, nIndex, pBars, b => b.Close));
+			lHighs.Add(new PriceSeries(pBars, b => b.High));
+			lLows.Add(new PriceSeries(pBars, b => b.Low));
+			lCloses.Add(new PriceSeries(pBars, b => b.Close));
 			CurrentBars = CurrentBars.Append(-1).ToArray();
 		}
 	}

@@ -95,27 +95,23 @@ namespace NinjaTrader.NinjaScript
 	/// <summary>High, Low or Close of one bars series, at its owner's current bar of that series.</summary>
 	public class PriceSeries : ISeries<double>
 	{
-		internal readonly Indicator pOwner;
-		internal readonly int nBarsIndex;
 		internal readonly Bars pBars;
 		private readonly Func<Bar, double> fPrice;
 
-		internal PriceSeries(Indicator owner, int barsIndex, Bars bars, Func<Bar, double> price)
+		internal PriceSeries(Bars bars, Func<Bar, double> price)
 		{
-			pOwner = owner;
-			nBarsIndex = barsIndex;
 			pBars = bars;
 			fPrice = price;
 		}
 
 		public double this[int barsAgo]
 		{
-			get { return fPrice(pBars[pOwner.CurrentBars[nBarsIndex] - barsAgo]); }
+			get { return fPrice(pBars[pBars.CurrentBar - barsAgo]); }
 		}
 
 		public int Count
 		{
-			get { return pOwner.CurrentBars[nBarsIndex] + 1; }
+			get { return pBars.CurrentBar + 1; }
 		}
 	}
 }
