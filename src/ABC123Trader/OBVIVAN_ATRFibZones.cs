@@ -74,9 +74,9 @@ namespace NinjaTrader.NinjaScript.Indicators.ABC123Trader
 			private Series<double> SeriesDHighLow;
 		    private Series<double> SeriesDTrueRange;
 		    private Series<double> SeriesDWildMovingAverage;
-		    private Series<double> SeriesDSeriesIAverageTrueRangeUp;
-		    private Series<double> SeriesDSeriesIAverageTrueRangeDown;
-		    private Series<int> SeriesIAverageTrueRange;
+		    private Series<double> SeriesDUpBand;
+		    private Series<double> SeriesDDownBand;
+		    private Series<int> SeriesITrend;
 		    private Series<double> SeriesDAverageTrueRange;
 
 		    private double dHighLowPrice;
@@ -189,7 +189,7 @@ namespace NinjaTrader.NinjaScript.Indicators.ABC123Trader
 		private System.Windows.Media.Brush bContinuationRangeColor = System.Windows.Media.Brushes.Orange;
 		private NinjaTrader.Gui.DashStyleHelper eContinuationRangeLineStyle = DashStyleHelper.Dash;
 		private int nContinuationRangeLineWidth = 1;
-		private double nEntryPercent = 23.6;
+		private double dEntryPercent = 23.6;
 		private int nEntryLineWidth = 1;
 		private System.Windows.Media.Brush bEntryLineColor = System.Windows.Media.Brushes.OliveDrab;
 		private NinjaTrader.Gui.DashStyleHelper eEntryLineStyle = DashStyleHelper.Dash;
@@ -301,9 +301,9 @@ namespace NinjaTrader.NinjaScript.Indicators.ABC123Trader
 				SeriesDHighLow 										= new Series<double>(BarsArray[nBarsInProgress]);
 				SeriesDTrueRange 									= new Series<double>(BarsArray[nBarsInProgress]);
 		        SeriesDWildMovingAverage							= new Series<double>(BarsArray[nBarsInProgress]);
-				SeriesDSeriesIAverageTrueRangeUp					= new Series<double>(BarsArray[nBarsInProgress]);
-		        SeriesDSeriesIAverageTrueRangeDown					= new Series<double>(BarsArray[nBarsInProgress]);
-				SeriesIAverageTrueRange								= new Series<int>(BarsArray[nBarsInProgress]);
+				SeriesDUpBand										= new Series<double>(BarsArray[nBarsInProgress]);
+		        SeriesDDownBand										= new Series<double>(BarsArray[nBarsInProgress]);
+				SeriesITrend										= new Series<int>(BarsArray[nBarsInProgress]);
  				SeriesDAverageTrueRange								= new Series<double>(this);
 			}
 		}
@@ -319,7 +319,7 @@ namespace NinjaTrader.NinjaScript.Indicators.ABC123Trader
 				if (CurrentBar < 2)
 				{
 					SeriesDWildMovingAverage[0] = 0.0;
-					SeriesIAverageTrueRange[0] = 0;
+					SeriesITrend[0] = 0;
 					nSeriesIAverageTrueRange = 0;
 					SwingRange[0] = 0.0;
 					return;
@@ -364,20 +364,20 @@ namespace NinjaTrader.NinjaScript.Indicators.ABC123Trader
 			    // The up band only ratchets upward while the prior close stays above its prior
 			    // value. Once the close has fallen below it, the band resets to the fresh Close -
 			    // loss level.
-			    SeriesDSeriesIAverageTrueRangeUp[0] = Close[1] > SeriesDSeriesIAverageTrueRangeUp[1] ? Math.Max(dUpPrice, SeriesDSeriesIAverageTrueRangeUp[1]) : dUpPrice;
-				dDRangeUp = SeriesDSeriesIAverageTrueRangeUp[0];
+			    SeriesDUpBand[0] = Close[1] > SeriesDUpBand[1] ? Math.Max(dUpPrice, SeriesDUpBand[1]) : dUpPrice;
+				dDRangeUp = SeriesDUpBand[0];
 			    // The down band mirrors the up band: it only ratchets downward while the prior
 			    // close stays below it, and otherwise it resets.
-			    SeriesDSeriesIAverageTrueRangeDown[0] = Close[1] < SeriesDSeriesIAverageTrueRangeDown[1] ? Math.Min(dDownPrice, SeriesDSeriesIAverageTrueRangeDown[1]) : dDownPrice;
-				dDRangeDown = SeriesDSeriesIAverageTrueRangeDown[0];
+			    SeriesDDownBand[0] = Close[1] < SeriesDDownBand[1] ? Math.Min(dDownPrice, SeriesDDownBand[1]) : dDownPrice;
+				dDRangeDown = SeriesDDownBand[0];
 				
 				// The direction becomes 1 when the close crosses above the previous down band, and
 				// -1 when it crosses below the previous up band. Otherwise the previous direction
 				// carries forward. Both comparisons use the prior bar's bands, so the current
 				// bar's values never decide its own flip.
-				SeriesIAverageTrueRange[0] = Close[0] > SeriesDSeriesIAverageTrueRangeDown[1] ? 1 : Close[0] < SeriesDSeriesIAverageTrueRangeUp[1] ? -1 : SeriesIAverageTrueRange[1];				
-				nSeriesIAverageTrueRange0 = SeriesIAverageTrueRange[0];
-				nSeriesIAverageTrueRange1 = SeriesIAverageTrueRange[1];
+				SeriesITrend[0] = Close[0] > SeriesDDownBand[1] ? 1 : Close[0] < SeriesDUpBand[1] ? -1 : SeriesITrend[1];				
+				nSeriesIAverageTrueRange0 = SeriesITrend[0];
+				nSeriesIAverageTrueRange1 = SeriesITrend[1];
 			}
 			# endregion
 			# region OnBarUpdate() BIP == nBarsInProgress & CurrentBars[nBarsInProgress] > 1
@@ -437,7 +437,7 @@ namespace NinjaTrader.NinjaScript.Indicators.ABC123Trader
 					// The entry offset is a percentage of the Zone 2 to Zone 3 gap, and it is
 					// always taken as positive. With the example above, Zone 2 sits at 102.14 and
 					// Zone 3 at 101.14, so 1.0 x 23.6% = 0.236.
-					dFibRetracePrice = 	Math.Abs((dZone3Price - dZone2Price)) * nEntryPercent/100.0;
+					dFibRetracePrice = 	Math.Abs((dZone3Price - dZone2Price)) * dEntryPercent/100.0;
 					
 					if (nSeriesIAverageTrueRange0 == 1)
 					{
@@ -820,10 +820,10 @@ namespace NinjaTrader.NinjaScript.Indicators.ABC123Trader
 			[Display(ResourceType = typeof(Custom.Resource), Name = "Fib Perent Entry", GroupName = "Entry Line", Order = 1)]	
 			public double EntryPercent
 			{
-				get { return nEntryPercent; }
+				get { return dEntryPercent; }
 				// The entry percentage is kept at 0.01 or more, so the entry line never coincides
 				// exactly with Zone 3.
-				set { nEntryPercent = Math.Max(0.01, value); }
+				set { dEntryPercent = Math.Max(0.01, value); }
 			}
 		
 			[Display(ResourceType = typeof(Custom.Resource), Name = "Line Width", GroupName = "Entry Line", Order = 2)]	

@@ -36,9 +36,9 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 		private Series<double> SeriesDHighLow;
 		private Series<double> SeriesDTrueRange;
 		private Series<double> SeriesDWildMovingAverage;
-		private Series<double> SeriesDSeriesIAverageTrueRangeUp;
-		private Series<double> SeriesDSeriesIAverageTrueRangeDown;
-		private Series<int> SeriesIAverageTrueRange;
+		private Series<double> SeriesDUpBand;
+		private Series<double> SeriesDDownBand;
+		private Series<int> SeriesITrend;
 		private Series<double> SeriesDAverageTrueRange;
 
 		// Double - variables
@@ -553,14 +553,14 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 		
 		
 		
-		private double nEntryPercent = 23.6;
+		private double dEntryPercent = 23.6;
 		[Display(ResourceType = typeof(Custom.Resource), Name = "Fib Perent Entry", GroupName = "Entry Line", Order = 1)]
 		public double EntryPercent
 		{
-			get { return nEntryPercent; }
+			get { return dEntryPercent; }
 			// The entry percent is kept above zero, so the entry line always sits beyond zone 3 by
 			// some offset.
-			set { nEntryPercent = Math.Max(0.01, value); }
+			set { dEntryPercent = Math.Max(0.01, value); }
 		}
 
 		private int nEntryLineWidth = 1;
@@ -764,9 +764,9 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
                 SeriesDHighLow						= new Series<double>(BarsArray[nBarsInProgress]);
 				SeriesDTrueRange					= new Series<double>(BarsArray[nBarsInProgress]);
                 SeriesDWildMovingAverage			= new Series<double>(BarsArray[nBarsInProgress]);
-                SeriesDSeriesIAverageTrueRangeUp	= new Series<double>(BarsArray[nBarsInProgress]);
-                SeriesDSeriesIAverageTrueRangeDown	= new Series<double>(BarsArray[nBarsInProgress]);
-                SeriesIAverageTrueRange				= new Series<int>(BarsArray[nBarsInProgress]);
+                SeriesDUpBand						= new Series<double>(BarsArray[nBarsInProgress]);
+                SeriesDDownBand						= new Series<double>(BarsArray[nBarsInProgress]);
+                SeriesITrend						= new Series<int>(BarsArray[nBarsInProgress]);
                 SeriesDAverageTrueRange				= new Series<double>(this);
             }
 		}
@@ -783,7 +783,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 				if (CurrentBar < 2)
 				{
 					SeriesDWildMovingAverage[0] = 0;
-	                SeriesIAverageTrueRange[0] = 0;
+	                SeriesITrend[0] = 0;
 	                nSeriesIAverageTrueRange = 0;
 	                SwingRange[0] = 0;         
 	                return;
@@ -817,18 +817,18 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 	            // the stop can only rise (Max). A close at or below it resets the stop to the
 	            // fresh Close - loss value. Example: prior stop 98, new candidate 97.5, prior
 	            // close 99 gives 98.
-	            SeriesDSeriesIAverageTrueRangeUp[0]		= Close[1] > SeriesDSeriesIAverageTrueRangeUp[1] ? Math.Max(dUpPrice, SeriesDSeriesIAverageTrueRangeUp[1]) : dUpPrice;
-	            dDRangeUp = SeriesDSeriesIAverageTrueRangeUp[0];
+	            SeriesDUpBand[0]	= Close[1] > SeriesDUpBand[1] ? Math.Max(dUpPrice, SeriesDUpBand[1]) : dUpPrice;
+	            dDRangeUp = SeriesDUpBand[0];
 				// This mirrors the up-stop. While price stays below the down-stop, it can only
 				// fall (Min). Otherwise it resets to Close + loss.
-				SeriesDSeriesIAverageTrueRangeDown[0]	= Close[1] < SeriesDSeriesIAverageTrueRangeDown[1] ? Math.Min(dDownPrice, SeriesDSeriesIAverageTrueRangeDown[1]) : dDownPrice;
-				dDRangeDown = SeriesDSeriesIAverageTrueRangeDown[0];
+				SeriesDDownBand[0]	= Close[1] < SeriesDDownBand[1] ? Math.Min(dDownPrice, SeriesDDownBand[1]) : dDownPrice;
+				dDRangeDown = SeriesDDownBand[0];
 				// Trend state is 1 once the close rises above the previous bar's down-stop and -1
 				// once it falls below the previous bar's up-stop. Otherwise it carries the
 				// previous value, so a close between the two bands never flips the trend.
-				SeriesIAverageTrueRange[0] = Close[0] > SeriesDSeriesIAverageTrueRangeDown[1] ? 1 : Close[0] < SeriesDSeriesIAverageTrueRangeUp[1] ? -1 : SeriesIAverageTrueRange[1];
-	            nSeriesIAverageTrueRange0 = SeriesIAverageTrueRange[0];
-	            nSeriesIAverageTrueRange1 = SeriesIAverageTrueRange[1];
+				SeriesITrend[0] = Close[0] > SeriesDDownBand[1] ? 1 : Close[0] < SeriesDUpBand[1] ? -1 : SeriesITrend[1];
+	            nSeriesIAverageTrueRange0 = SeriesITrend[0];
+	            nSeriesIAverageTrueRange1 = SeriesITrend[1];
 			}
             
 			
@@ -871,7 +871,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 				// The entry offset is a percentage of the gap between zones 2 and 3. The swing of
 				// 110 and stop of 100 give zone 2 = 102.14 and zone 3 = 101.14. A gap of 1.0 at
 				// 23.6 gives an offset of 0.236.
-				dFibRetracePrice = (Math.Abs(dZone3Price-dZone2Price))*nEntryPercent/100;
+				dFibRetracePrice = (Math.Abs(dZone3Price-dZone2Price))*dEntryPercent/100;
 				
 				// In an uptrend, the entry sits below zone 3 and the stop a fixed tick count lower
 				// still. Example: 101.14 - 0.236 = 100.904, then 20 ticks of 0.25 gives 95.904. In
