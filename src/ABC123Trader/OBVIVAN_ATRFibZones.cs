@@ -262,39 +262,39 @@ namespace NinjaTrader.NinjaScript.Indicators.ABC123Trader
 					nBarsInProgress = 0;
 				}
 				
-				((Stroke)Plots[0]).Brush = bZone1Color;
-				((Stroke)Plots[0]).DashStyleHelper = eZone1LineStyle;
-				((Stroke)Plots[0]).Width = nZone1LineWidth;
+				Plots[0].Brush = bZone1Color;
+				Plots[0].DashStyleHelper = eZone1LineStyle;
+				Plots[0].Width = nZone1LineWidth;
 				
-				((Stroke)Plots[1]).Brush = bZone2Color;
-				((Stroke)Plots[1]).DashStyleHelper = eZone2LineStyle;
-				((Stroke)Plots[1]).Width = nZone2LineWidth;
+				Plots[1].Brush = bZone2Color;
+				Plots[1].DashStyleHelper = eZone2LineStyle;
+				Plots[1].Width = nZone2LineWidth;
 				
-				((Stroke)Plots[2]).Brush = bZone3Color;
-				((Stroke)Plots[2]).DashStyleHelper = eZone3LineStyle;
-				((Stroke)Plots[2]).Width = nZone3LineWidth;
+				Plots[2].Brush = bZone3Color;
+				Plots[2].DashStyleHelper = eZone3LineStyle;
+				Plots[2].Width = nZone3LineWidth;
 				
-				((Stroke)Plots[3]).DashStyleHelper = eTrailingStopLineStyle;
-				((Stroke)Plots[3]).Width = nTrailingStopLineWidth;
+				Plots[3].DashStyleHelper = eTrailingStopLineStyle;
+				Plots[3].Width = nTrailingStopLineWidth;
 				
-				((Stroke)Plots[4]).Brush = bSwingRangeColor;
-				((Stroke)Plots[4]).DashStyleHelper = eSwingRangeLineStyle;
-				((Stroke)Plots[4]).Width = nSwingRangeLineWidth;
+				Plots[4].Brush = bSwingRangeColor;
+				Plots[4].DashStyleHelper = eSwingRangeLineStyle;
+				Plots[4].Width = nSwingRangeLineWidth;
 				// The swing plot's style is copied at configure time, so that a Hash or Line
 				// choice takes effect.
 				Plots[4].PlotStyle = eSwingRangePlotStyle;
 				
-				((Stroke)Plots[6]).Brush = bContinuationRangeColor;
-				((Stroke)Plots[6]).DashStyleHelper = eContinuationRangeLineStyle;
-				((Stroke)Plots[6]).Width = nContinuationRangeLineWidth;
+				Plots[6].Brush = bContinuationRangeColor;
+				Plots[6].DashStyleHelper = eContinuationRangeLineStyle;
+				Plots[6].Width = nContinuationRangeLineWidth;
 				
-				((Stroke)Plots[7]).Brush = bEntryLineColor;
-				((Stroke)Plots[7]).DashStyleHelper = eEntryLineStyle;
-				((Stroke)Plots[7]).Width = nEntryLineWidth;
+				Plots[7].Brush = bEntryLineColor;
+				Plots[7].DashStyleHelper = eEntryLineStyle;
+				Plots[7].Width = nEntryLineWidth;
 				
-				((Stroke)Plots[8]).Brush = bStopLossFibColor;
-				((Stroke)Plots[8]).DashStyleHelper = eStopLossLineStyle;
-				((Stroke)Plots[8]).Width = nStopLossLineWidth;
+				Plots[8].Brush = bStopLossFibColor;
+				Plots[8].DashStyleHelper = eStopLossLineStyle;
+				Plots[8].Width = nStopLossLineWidth;
 			}
 			else if (State == State.DataLoaded)				
 			{				
