@@ -27,7 +27,6 @@ using NinjaTrader.Gui.NinjaScript;
 using System.Xml.Serialization;
 using System.IO.Ports;
 using System.Net.Sockets;
-using NinjaTrader.Gui.Chart;
 #endregion
 
 namespace NinjaTrader.NinjaScript.Indicators.ABC123Trader
@@ -417,10 +416,6 @@ namespace NinjaTrader.NinjaScript.Indicators.ABC123Trader
 				{
 					// in short trend - keep current swing value or replace if lower
 					dSwingRangePrice = Math.Min(dSwingRangePrice, Low[0]);
-				}
-				else
-				{
-					dSwingRangePrice = dSwingRangePrice;
 				}
 
 					// determine distance to go between swingrange and trailing stop levels

@@ -858,9 +858,6 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 				else if (nSeriesIAverageTrueRange0 == -1){
 					dSwingRangePrice = Math.Min(dSwingRangePrice, Low[0]);
 				}
-				else{
-					dSwingRangePrice = dSwingRangePrice;
-				}		
                 // Each level lies that percentage of the way from the swing toward the stop.
                 // Example: swing 110, stop 100, level 61.8 gives 110 - 10*0.618 = 103.82. Levels
                 // above 100 land beyond the stop.
