@@ -311,12 +311,11 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
             RenderTarget.AntialiasMode = SharpDX.Direct2D1.AntialiasMode.PerPrimitive;
             RenderTarget.AntialiasMode = oldAntiAliasMode;
 
-				RectangleF areaRect = new RectangleF(20f, 20f, 40f, 40f);
 				// Each box is 15 px tall and starts at the user origin. The first eight boxes are
 				// 35 px wide and placed every 35 px. From the 2-hour box onward they are 45 px
 				// wide and placed every 45 px, at offsets 280, 325, 370, 415 and 460. For example,
 				// with an origin x of 600, the week box spans 1060 to 1105.
-				areaRect = new RectangleF(nPixelOriginx, nPixelOriginy, 35f, 15f);                   
+				RectangleF areaRect = new RectangleF(nPixelOriginx, nPixelOriginy, 35f, 15f);
 					
 				// A box is filled with the up colour when its timeframe was last seen in an up
 				// trend, and with the down colour otherwise. That includes the time before its
@@ -408,7 +407,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 				}
 				RenderTarget.DrawRectangle(areaRect, dxmBrushes["pOutlineBrush"].DxBrush, 1);
 				
-				// Eigth slot
+				// Eighth slot
 				areaRect = new RectangleF(nPixelOriginx+245, nPixelOriginy, 35f, 15f);
 				
 				if(bSwingArm60Long)
@@ -421,7 +420,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 				}
 				RenderTarget.DrawRectangle(areaRect, dxmBrushes["pOutlineBrush"].DxBrush, 1);
 				
-				// Nineth slot
+				// Ninth slot
 				areaRect = new RectangleF(nPixelOriginx+280, nPixelOriginy, 45f, 15f);
 				
 				if(bSwingArm120Long)
@@ -460,7 +459,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 				}
 				RenderTarget.DrawRectangle(areaRect, dxmBrushes["pOutlineBrush"].DxBrush, 1);
 				
-				// Elevensixth slot
+				// Twelfth slot
 				areaRect = new RectangleF(nPixelOriginx+385+30, nPixelOriginy, 45f, 15f);
 				
 				
@@ -474,7 +473,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 				}
 				RenderTarget.DrawRectangle(areaRect, dxmBrushes["pOutlineBrush"].DxBrush, 1);
 				
-				// Twevelth slot
+				// Thirteenth slot
 				areaRect = new RectangleF(nPixelOriginx+420+40, nPixelOriginy, 45f, 15f);
 				
 				if(bSwingArmWeekLong)
